@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class ExternalURL : MonoBehaviour
+{
+    public string websiteURL;
+
+    public void LinkToWebsite()
+    {
+        Application.OpenURL(websiteURL);
+    }  
+}
