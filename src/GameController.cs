@@ -65,7 +65,7 @@ public class GameController : MonoBehaviour {
 		m_LevelControllerUIController.SetTurnUI(m_LevelControllerGlobalVars.TurnsLeft);
 		
 		// The panels are zero-based. For example, background 1 shows panel 0.
-		m_LevelControllerUIController.DisplaySEBPanel(randomSEB-1, true);
+		m_InformationUIPanels.DisplaySEBUIPanel(randomSEB-1, true);
 		m_SoundPlayer.PlaySingleSound(m_SoundPlayer.sebAppear);
 
 		// The player is spawned before the ladder piece. SpawnJacob caches the cameras that

@@ -39,38 +39,7 @@ public class LeaderBoardController : MonoBehaviour
                 return;
             }
 
-            KiiUser.LogIn(m_userInfo[0], m_userInfo[1], (user, e) =>
-            {
-                if (e != null)
-                {
-                    if (e is NetworkException)
-                    {
-                        if (((NetworkException)e).InnerException is System.TimeoutException)
-                        {
-                            m_isOnline = false;
-                        }
-                        else
-                        {
-                            m_isOnline = false;
-                        }
-                    }
-                    else if (e is KiiCorp.Cloud.Storage.ConflictException)
-                    {
-                    }
-                    else if (e is KiiCorp.Cloud.Storage.CloudException)
-                    {
-                        // Server error for any other reason.
-                    }
-                }
-                else
-                {
-                    // e == null, the user was logged in successfully.
-                    m_isLoggedIn = true;
-                    m_isOnline = true;
-                    print("signed in");
-                }
-            });
-
+            LogInUser(m_userInfo[0], m_userInfo[1]);
         }
         else
         {
@@ -79,9 +48,45 @@ public class LeaderBoardController : MonoBehaviour
         }
     }
 
+    // Logs the account in, as LoadInfo does with the saved one.
+    private void LogInUser(string username, string password)
+    {
+        KiiUser.LogIn(username, password, (user, e) =>
+        {
+            if (e != null)
+            {
+                if (e is NetworkException)
+                {
+                    if (((NetworkException)e).InnerException is System.TimeoutException)
+                    {
+                        m_isOnline = false;
+                    }
+                    else
+                    {
+                        m_isOnline = false;
+                    }
+                }
+                else if (e is KiiCorp.Cloud.Storage.ConflictException)
+                {
+                }
+                else if (e is KiiCorp.Cloud.Storage.CloudException)
+                {
+                    // Server error for any other reason.
+                }
+            }
+            else
+            {
+                // e == null, the user was logged in successfully.
+                m_isLoggedIn = true;
+                m_isOnline = true;
+                print("signed in");
+            }
+        });
+    }
+
     private void SaveInfo()
     {
-        string[] data = userInfo;
+        string[] data = { m_username, m_password, m_email };
         File.WriteAllLines(Application.persistentDataPath 
                                         + "/arrayInfo.dat", data);
     }
@@ -92,6 +97,7 @@ public class LeaderBoardController : MonoBehaviour
         {
             string inputUsername = m_username;
             string inputPassword = m_password;
+            LogInUser(inputUsername, inputPassword);
         }
         else
         {
