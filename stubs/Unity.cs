@@ -320,6 +320,12 @@ namespace UnityEngine
 
         public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
 
+        public static GameObject Find(string name)
+        {
+            foreach (GameObject g in Engine.SceneObjects()) if (g.name == name) return g;
+            return null;
+        }
+
         public static GameObject[] FindGameObjectsWithTag(string tag)
         {
             List<GameObject> found = new List<GameObject>();
@@ -358,7 +364,7 @@ namespace UnityEngine
         private Vector3 m_Position;
         public Quaternion rotation = Quaternion.identity;
         public Vector3 localScale = new Vector3(1, 1, 1);
-        internal Transform parent;
+        private Transform m_Parent;
         internal List<Transform> children = new List<Transform>();
 
         /// <summary>World position; the children move with it.</summary>
@@ -373,6 +379,8 @@ namespace UnityEngine
             }
         }
 
+        public Transform parent { get { return m_Parent; } }
+
         public Vector3 localPosition
         {
             get { return parent == null ? position : position - parent.position; }
@@ -381,9 +389,9 @@ namespace UnityEngine
 
         public void SetParent(Transform newParent)
         {
-            if (parent != null) parent.children.Remove(this);
+            if (m_Parent != null) m_Parent.children.Remove(this);
             else Engine.roots.Remove(gameObject);
-            parent = newParent;
+            m_Parent = newParent;
             if (newParent != null) newParent.children.Add(this);
         }
     }
