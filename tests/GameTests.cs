@@ -128,7 +128,7 @@ public class Jobs : SceneTest
     {
         Run("play dismiss piece 0 menu");
         Assert.True(Shown("MainMenu") && Shown("InfoButton"));
-        Assert.False(Shown("TimerAndScore") || scene.popups.Any(p => p.activeSelf));
+        Assert.False(Shown("TimerAndScore") || scene.popups.Any(p => p.activeSelf) || Shown("Obstacle1"));
         Assert.Null(GameObject.FindWithTag("Player"));
         Assert.Empty(GameObject.FindGameObjectsWithTag("Ladder"));
         Assert.Equal(0, scene.globals.SocialEconomicBackground);
@@ -322,19 +322,23 @@ public class Rules : SceneTest
     [Fact]
     public void PowerCards_AreDealtFromTheEndOfEachColumn()
     {
+        HashSet<int> dealt = new HashSet<int>();
         for (int seed = 0; seed < 8; seed++)
         {
             UnityEngine.Random.InitState(seed);
-            Run("play dismiss");
+            Run("play dismiss menu");
             Assert.True(Column1.Take(4).All(b => b.activeSelf));
             Assert.True(!Column1[4].activeSelf || Column1[5].activeSelf);
             Assert.Equal(Column1.Select(b => b.activeSelf), Column2.Select(b => b.activeSelf));
+            dealt.Add(Column1.Count(b => b.activeSelf) - 4);
         }
+        Assert.Equal(new HashSet<int> { 0, 1, 2 }, dealt);
     }
 
     [Fact]
     public void Obstacles_ArePlacedAboveTheLadderTop()
     {
+        int placed = 0;
         for (int seed = 0; seed < 8; seed++)
         {
             UnityEngine.Random.InitState(seed);
@@ -342,10 +346,13 @@ public class Rules : SceneTest
             foreach (GameObject obstacle in new[] { "Obstacle1", "Obstacle2", "Obstacle3" }.Select(GameObject.Find).Where(o => o != null))
             {
                 Vector3 offset = obstacle.transform.position - Top;
-                Assert.InRange(offset.y, 2, 5);
-                Assert.InRange(offset.x, -2, 2);
+                Assert.InRange(Math.Round(offset.y, 3), 2, 5);
+                Assert.InRange(Math.Round(offset.x, 3), -2, 2);
+                placed++;
             }
+            Run("menu");
         }
+        Assert.InRange(placed, 1, 24);
     }
 
     [Fact]
@@ -360,6 +367,17 @@ public class Rules : SceneTest
         Assert.Equal(stopped, scene.player.transform.position);
         Assert.Equal(2, scene.globals.TurnsLeft);
         Assert.False(Shown("NextTurn"));
+    }
+
+    [Fact]
+    public void TimeRunningOutBeforeEndTurn_RemovesOnlyThisTurnsPiecesAndReopensTheTop()
+    {
+        Run("play dismiss piece 0 endturn wait 3 nextturn piece 1 piece 2 wait 31");
+        Assert.Single(scene.globals.ladderPieces);
+        Assert.Equal(2, scene.globals.ladderPieces[0].GetComponentsInChildren<Transform>().Length);
+        Vector3 kept = Top;
+        Run("nextturn piece 3");
+        Assert.Equal(kept + new Vector3(0, 1, 0), Top);
     }
 
     [Fact]
