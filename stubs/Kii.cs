@@ -114,7 +114,6 @@ namespace KiiCorp.Cloud.Storage
 
         public object this[string key]
         {
-            get { return m_Values[key]; }
             set { m_Values[key] = value; }
         }
 

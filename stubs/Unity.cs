@@ -116,9 +116,7 @@ namespace UnityEngine
         {
             MethodInfo m = b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic,
                                                  null, Type.EmptyTypes, null);
-            if (m == null) return;
-            try { m.Invoke(b, null); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+            if (m != null) m.Invoke(b, BindingFlags.DoNotWrapExceptions, null, null, null);
         }
     }
 
@@ -168,26 +166,17 @@ namespace UnityEngine
             return value;
         }
 
-        /// <summary>Takes the object out of the scene at once, with its children; null does nothing.</summary>
+        /// <summary>Takes the game object out of the scene at once, with its children; null does nothing.</summary>
         public static void Destroy(Object obj)
         {
-            if (obj == null) return;
-            if (obj is GameObject g)
+            if (!(obj is GameObject g) || obj == null) return;
+            g.transform.SetParent(null);
+            List<GameObject> all = new List<GameObject>();
+            g.Collect(all, true);
+            foreach (GameObject o in all)
             {
-                g.transform.SetParent(null);
-                Engine.roots.Remove(g);
-                List<GameObject> all = new List<GameObject>();
-                g.Collect(all, true);
-                foreach (GameObject o in all)
-                {
-                    o.destroyed = true;
-                    foreach (Component c in o.components) c.destroyed = true;
-                }
-            }
-            else if (obj is Component c)
-            {
-                c.gameObject.components.Remove(c);
-                c.destroyed = true;
+                o.destroyed = true;
+                foreach (Component c in o.components) c.destroyed = true;
             }
         }
 
@@ -418,7 +407,6 @@ namespace UnityEngine
         public float x, y;
         public Vector2(float x, float y) { this.x = x; this.y = y; }
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-        public override string ToString() { return string.Format("({0:F2}, {1:F2})", x, y); }
     }
 
     public struct Vector3
