@@ -275,7 +275,7 @@ public class LadderScene
         mute.mixer.GetFloat(mute.audioVolume, out volume);
         string board = System.IO.Path.Combine(Application.persistentDataPath, "kii", "buckets", "Leaderboard");
         Func<AudioSource, string> heard = s => s.isPlaying ? s.lastPlayed.name : "none";
-        Func<string, string> text = n => GameObject.Find(n) == null ? "-" : GameObject.Find(n).GetComponent<Text>().text;
+        Func<string, string> text = n => { GameObject g = GameObject.Find(n); return g == null ? "-" : g.GetComponent<Text>().text; };
         Func<List<GameObject>, string> shownButtons = c => string.Join(",", c.Where(b => b != null && b.activeSelf).Select(b => c.IndexOf(b)));
         return new Dictionary<string, string>
         {
