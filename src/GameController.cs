@@ -84,8 +84,7 @@ public class GameController : MonoBehaviour {
 	private void SpawnJacob () {
 		// The player is placed at the starting position minus m_playerSpawnOfset, away from the
 		// first ladder piece.
-		Instantiate(m_LevelControllerGlobalVars.PlayerPrefab, m_StartingPosition-m_playerSpawnOfset, transform.rotation);
-		m_PlayerObject = GameObject.FindWithTag("Player");
+		m_PlayerObject = Instantiate(m_LevelControllerGlobalVars.PlayerPrefab, m_StartingPosition-m_playerSpawnOfset, transform.rotation);
 		m_jacobMovementcontroller = m_PlayerObject.GetComponent<JacobMovementController>();
 		m_CameraScroll = m_PlayerObject.GetComponentsInChildren<CameraScroll>();
 		m_CameraZoom = m_PlayerObject.GetComponentsInChildren<CameraZoom>();

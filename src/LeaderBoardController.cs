@@ -72,11 +72,14 @@ public class LeaderBoardController : MonoBehaviour
                 else if (e is KiiCorp.Cloud.Storage.CloudException)
                 {
                     // Server error for any other reason.
+                    m_signUp = true;
                 }
             }
             else
             {
                 // e == null, the user was logged in successfully.
+                m_username = username;
+                m_password = password;
                 m_isLoggedIn = true;
                 m_isOnline = true;
                 print("signed in");
@@ -144,17 +147,17 @@ public class LeaderBoardController : MonoBehaviour
             // e!=null when register() failed
            if (e != null)
            {
+                print("sign up failed");
                 return;
            }
             else
             {
                 // e == null, the user was registered successfully.
+                print("sign up successful");
+                signUpWindow.SetActive(false);
+                SaveInfo();
             }
         });
-
-        print("sign up successful");
-        signUpWindow.SetActive(false);
-        SaveInfo();
     }
 
     public void AddScore(string username, string mode, float height, int score)

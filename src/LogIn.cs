@@ -19,15 +19,17 @@ public class LogIn : MonoBehaviour
         KiiUser.LogIn(username, password, (user, e) => {
             // Handle error or continue to main page.
             Debug.Log("log in");
-            loggedIn = true;
             if (e != null)
             {
                 Debug.Log("asking for signup");
                 SignUp();
             }
+            else
+            {
+                loggedIn = true;
+                print("signed in");
+            }
         });
-
-        print("signed in");
     }
 
     public void SignUp()
@@ -45,9 +47,8 @@ public class LogIn : MonoBehaviour
                 return;
             }else{
                 // e == null, the user was registered successfully.
+                Debug.Log("user added");
             }
         });
-
-        Debug.Log("user added");
     }
 }

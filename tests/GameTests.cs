@@ -173,13 +173,20 @@ public class Jobs : SceneTest
         Assert.True(scene.leaderBoard.IsLoggedIn());
         scene = new LadderScene();
         Assert.True(scene.leaderBoard.IsLoggedIn() && scene.leaderBoard.IsOnline());
-        Run("signupwindow");
+        Run("signin signupwindow");
+        Assert.True(scene.leaderBoard.IsLoggedIn());
         Assert.False(Shown("SignUpWindow"));
+        File.WriteAllLines(Path.Combine(data, "arrayInfo.dat"), new[] { "jacob", "wrong", "jacob@example.com" });
+        scene = new LadderScene();
+        Run("signupwindow");
+        Assert.True(Shown("SignUpWindow"));
     }
 
     [Fact]
     public void LogInComponent_SignsUpAnUnknownUser()
     {
+        Run("signup jacob secret jacob@example.com login jacob wrong jacob@example.com");
+        Assert.False(GameObject.Find("LogIn").GetComponent<LogIn>().loggedIn);
         Run("login bob pw bob@example.com");
         Assert.Equal("bob", KiiUser.CurrentUser.Username);
         Assert.True(File.Exists(Path.Combine(data, "kii", "users", "bob")));
@@ -381,15 +388,13 @@ public class Rules : SceneTest
     }
 
     [Fact]
-    public void SignUp_WithATakenNameLeavesTheAccountLoggedOutAtTheNextStart()
+    public void SignUp_WithATakenNameKeepsTheWindowOpenAndSavesNothing()
     {
         Run("signup jacob secret jacob@example.com");
         File.Delete(Path.Combine(data, "arrayInfo.dat"));
         scene = new LadderScene();
-        Run("signup jacob other other@example.com");
-        Assert.Null(KiiUser.CurrentUser);
-        scene = new LadderScene();
-        Assert.False(scene.leaderBoard.IsLoggedIn());
-        Assert.Null(KiiUser.CurrentUser);
+        Run("signupwindow signup jacob other other@example.com");
+        Assert.True(Shown("SignUpWindow"));
+        Assert.False(File.Exists(Path.Combine(data, "arrayInfo.dat")));
     }
 }
