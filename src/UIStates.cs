@@ -15,7 +15,7 @@ public class UIStates : MonoBehaviour {
 		}
 		// Starts the next turn on every call, not only the hiding one.
 		if (this.m_ThisIsAsebPopup) {
-			this.StartGame ();
+			this.NextTurn ();
 		}
 		this.m_Uses--;
 	}
@@ -25,13 +25,13 @@ public class UIStates : MonoBehaviour {
 	}
 
 	public void ActivateCanvas(bool activate) {
-		Canvas e = this.GetComponent<Canvas>();
-		e.enabled = activate;
+		Canvas canvas = this.GetComponent<Canvas>();
+		canvas.enabled = activate;
 	}
 
-	private void StartGame() {
-		GameObject g = GameObject.FindWithTag ("LevelController");
-		GameController i = g.GetComponent<GameController> () as GameController;
-		i.NextTurn ();
+	private void NextTurn() {
+		GameObject levelController = GameObject.FindWithTag ("LevelController");
+		GameController gameController = levelController.GetComponent<GameController> ();
+		gameController.NextTurn ();
 	}
 }
