@@ -57,7 +57,7 @@ public class LeaderBoardController : MonoBehaviour
             {
                 if (e is NetworkException)
                 {
-                    if (((NetworkException)e).InnerException is System.TimeoutException)
+                    if (e.InnerException is System.TimeoutException)
                     {
                         m_isOnline = false;
                     }
@@ -98,9 +98,7 @@ public class LeaderBoardController : MonoBehaviour
     {
         if (m_username != null)
         {
-            string inputUsername = m_username;
-            string inputPassword = m_password;
-            LogInUser(inputUsername, inputPassword);
+            LogInUser(m_username, m_password);
         }
         else
         {
@@ -181,7 +179,7 @@ public class LeaderBoardController : MonoBehaviour
             {
                 if (e is NetworkException)
                 {
-                    if (((NetworkException)e).InnerException is System.TimeoutException)
+                    if (e.InnerException is System.TimeoutException)
                     {
                         Debug.Log("timeout");
                     }
