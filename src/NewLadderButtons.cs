@@ -36,8 +36,8 @@ public class NewLadderButtons : MonoBehaviour
         for (int i = 0; i < ladderPieces.Length; i++)
         {
             clone = Instantiate(ladderPieces[i],
-                                new Vector3(0, 0, 0),
-                                Quaternion.identity) as GameObject;
+                                Vector3.zero,
+                                Quaternion.identity);
 
             clone.transform.SetParent(ladderPanel.transform);
             clone.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
