@@ -73,7 +73,7 @@ public class OpenCloseMenu : MonoBehaviour
             closeCheck2 = false;
             if (backCount == 1)
             {
-                timer = timer += Time.deltaTime;
+                timer += Time.deltaTime;
                 if (timer > 1.0f)
                 {
                     closeCheck1 = true;

@@ -49,7 +49,7 @@ public class WayPointsController : MonoBehaviour {
 		m_WayPoints.Add(newWayPoint);
 		// Only objects tagged "Ladder" count as ladder centre points. Every other waypoint is
 		// stored as false.
-		bool isLadderPoint = (newWPObject.tag == "Ladder") ? true : false;
+		bool isLadderPoint = newWPObject.tag == "Ladder";
 		m_isLadderPoint.Add (isLadderPoint);
 	}
 }
