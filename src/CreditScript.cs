@@ -4,7 +4,7 @@ using UnityEngine.UI;
 public class CreditScript : MonoBehaviour
 {
     private RectTransform rectTransform;
-    private float startingTransform;
+    private float startingPositionY;
     private bool creditsRoll;
     public float speed;  
     private float posY;
@@ -13,7 +13,7 @@ public class CreditScript : MonoBehaviour
 	void Start ()
     {
         rectTransform = gameObject.GetComponent<RectTransform>();
-        startingTransform = transform.position.y;
+        startingPositionY = transform.position.y;
 	}
 	
 	// Update is called once per frame
@@ -38,6 +38,6 @@ public class CreditScript : MonoBehaviour
     public void LeaveCredits()
     {
         creditsRoll = false;
-        transform.position = new Vector3(transform.position.x, startingTransform, transform.position.z);
+        transform.position = new Vector3(transform.position.x, startingPositionY, transform.position.z);
     }
 }
