@@ -35,7 +35,7 @@ public abstract class SceneTest : IDisposable
     protected static Vector3 FirstPiece { get { return GameObject.FindGameObjectsWithTag("Ladder").First().transform.position; } }
 }
 
-public class Jobs : SceneTest
+public class Features : SceneTest
 {
     [Fact]
     public void Play_ClearsTheLastRoundAndDealsABackground()
