@@ -30,8 +30,6 @@ public class EndOfGameScoreHolder : MonoBehaviour {
 	/// order must not change.
 	/// </summary>
 	public int[] ValuesArray () {
-		int [] array = new int[3] {m_score, m_totalHeight, m_SEB};
-		return array;
-		
+		return new int[3] {m_score, m_totalHeight, m_SEB};
 	}
 }
